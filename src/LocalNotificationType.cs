@@ -1,0 +1,7 @@
+/// <summary>
+/// Kind of a local notification.
+/// </summary>
+public enum LocalNotificationType
+{
+	Default
+}

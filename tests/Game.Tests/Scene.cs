@@ -1,0 +1,25 @@
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Each test starts on an empty scene with no player preferences.</summary>
+public abstract class Scene
+{
+	protected Scene()
+	{
+		foreach (Component component in Object.FindObjectsOfType<Component>())
+		{
+			Object.Destroy(component.gameObject);
+		}
+		PlayerPrefs.DeleteAll();
+	}
+
+	protected static void Frames(int count, float deltaTime = 0.1f)
+	{
+		for (int i = 0; i < count; i++)
+		{
+			PlayerLoop.RunFrame(deltaTime);
+		}
+	}
+}
