@@ -15,6 +15,14 @@ public abstract class Scene
 		PlayerPrefs.DeleteAll();
 	}
 
+	/// <summary>Puts the game in the scene and runs the frame that boots it.</summary>
+	protected static UserModel Boot()
+	{
+		new GameObject("Game").AddComponent<GameManager>();
+		Frames(1);
+		return UserManager.instance.GetUser();
+	}
+
 	protected static void Frames(int count, float deltaTime = 0.1f)
 	{
 		for (int i = 0; i < count; i++)
