@@ -304,9 +304,10 @@ namespace Alvedex
         {
           case AdType.Stackable:
             // Effects are removed before being re-applied so stacking another ad does not
-            // duplicate effect instances. Only the period timing grows.
+            // duplicate effect instances. Only the period timing grows. They are forced, since the
+            // period that this ad opens is only saved afterwards, by CaptureAdSuccessEvent.
             RemoveEffects();
-            ApplyEffects();
+            ApplyEffects(true);
 
             m_awardBonusActive = true;
             break;
@@ -715,7 +716,7 @@ namespace Alvedex
       List<string> effectNames = null;
       if (forceApply)
       {
-        // force the application of effects for testing
+        // force the application of effects, for an ad just watched or for testing
         AdsConfig config = GetConfig();
         if (config != null)
         {
@@ -1038,7 +1039,7 @@ namespace Alvedex
         {
           case AdType.Stackable:
             RemoveEffects();
-            ApplyEffects();
+            ApplyEffects(true);
 
             m_awardBonusActive = true;
             break;

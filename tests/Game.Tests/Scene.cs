@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -8,9 +10,9 @@ public abstract class Scene
 {
 	protected Scene()
 	{
-		foreach (Component component in Object.FindObjectsOfType<Component>())
+		foreach (Component component in UnityEngine.Object.FindObjectsOfType<Component>())
 		{
-			Object.Destroy(component.gameObject);
+			UnityEngine.Object.Destroy(component.gameObject);
 		}
 		PlayerPrefs.DeleteAll();
 	}
@@ -21,6 +23,40 @@ public abstract class Scene
 		new GameObject("Game").AddComponent<GameManager>();
 		Frames(1);
 		return UserManager.instance.GetUser();
+	}
+
+	/// <summary>What the action printed.</summary>
+	protected static string Output(Action action)
+	{
+		StringWriter output = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(output);
+		try
+		{
+			action();
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		return output.ToString();
+	}
+
+	/// <summary>The dialog on top, or null.</summary>
+	protected static ConfirmDialog TopDialog()
+	{
+		return DialogManager.instance.dialogs.Count > 0 ? DialogManager.instance.dialogs[DialogManager.instance.dialogs.Count - 1] : null;
+	}
+
+	/// <summary>Quits, as the player does, and starts the game again with its save.</summary>
+	protected static UserModel Restart()
+	{
+		SessionManager.instance.SaveUserImmediately();
+		foreach (Component component in UnityEngine.Object.FindObjectsOfType<Component>())
+		{
+			UnityEngine.Object.Destroy(component.gameObject);
+		}
+		return Boot();
 	}
 
 	protected static void Frames(int count, float deltaTime = 0.1f)

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Alvedex;
 using UnityEngine;
@@ -52,12 +51,7 @@ public class UpgradeTests : Scene
 		Assert.Equal(new BigInteger(10), GameplayStatManager.instance.GetGameplayStat("Flyers_bonus").GetValue());
 		user.resources["Points"] = 40;
 		UpgradeManager.instance.PurchaseUpgrade("Rally");
-		SessionManager.instance.SaveUserImmediately();
-		foreach (Component component in Object.FindObjectsOfType<Component>())
-		{
-			Object.Destroy(component.gameObject);
-		}
-		user = Boot();
+		user = Restart();
 		Assert.Equal(new BigInteger(30), user.resources["Points"]);
 		Assert.True(UpgradeManager.instance.HasCompletedUpgrade("Rally"));
 		Assert.Equal(new BigInteger(15), GameplayStatManager.instance.GetGameplayStat("Flyers_bonus").GetValue());
@@ -67,10 +61,7 @@ public class UpgradeTests : Scene
 	public void AffordableUpgradesAreAnnouncedOnce()
 	{
 		UserModel user = Boot();
-		StringWriter output = new StringWriter();
-		System.IO.TextWriter console = System.Console.Out;
-		System.Console.SetOut(output);
-		try
+		string output = Output(() =>
 		{
 			user.resources["Points"] = 20;
 			Frames(2);
@@ -78,12 +69,8 @@ public class UpgradeTests : Scene
 			Frames(2);
 			UpgradeNotificationProcess.instance.Reset();
 			Frames(1);
-		}
-		finally
-		{
-			System.Console.SetOut(console);
-		}
-		string[] lines = output.ToString().Split('\n').Where(line => line.Contains("Upgrade available")).ToArray();
+		});
+		string[] lines = output.Split('\n').Where(line => line.Contains("Upgrade available")).ToArray();
 		Assert.Equal(new[] { "Rally", "Volunteers", "Rally", "Volunteers" }, lines.Select(line => line.Trim().Split(' ').Last()));
 	}
 }

@@ -1,0 +1,7 @@
+/// <summary>
+/// What a reward gives.
+/// </summary>
+public enum RewardType
+{
+	Resource
+}
