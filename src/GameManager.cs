@@ -13,6 +13,11 @@ public class GameManager : MonoBehaviourSingleton<GameManager>
 		return s_readyManager;
 	}
 
+	public static GameConfig GetConfig()
+	{
+		return ConfigManager.instance.GetConfig<GameConfig>("config", "game");
+	}
+
 	private void Start()
 	{
 		StartCoroutine(Boot());
@@ -20,6 +25,9 @@ public class GameManager : MonoBehaviourSingleton<GameManager>
 
 	private IEnumerator Boot()
 	{
+		// IdleManager is made first so that, as by a script execution order, its Update settles the
+		// time away before AdManager's ends the bonuses that ran out during it.
+		IdleManager idle = IdleManager.instance;
 		UpgradeManager upgrades = UpgradeManager.instance;
 		UserManager users = UserManager.instance;
 		AdManager ads = AdManager.instance;
@@ -31,7 +39,26 @@ public class GameManager : MonoBehaviourSingleton<GameManager>
 		yield return users.StartCoroutine(users.Initialize());
 		yield return upgrades.StartCoroutine(upgrades.Initialize());
 		yield return ads.StartCoroutine(ads.Initialize());
+		yield return idle.StartCoroutine(idle.Initialize());
 		UpgradeNotificationProcess process = UpgradeNotificationProcess.instance;
 		s_readyManager = this;
+	}
+
+	private void OnApplicationPause(bool paused)
+	{
+		if (paused)
+		{
+			IdleManager.instance.Pause();
+			SessionManager.instance.SaveUserImmediately();
+		}
+		else
+		{
+			IdleManager.instance.Unpause();
+		}
+	}
+
+	private void OnApplicationQuit()
+	{
+		SessionManager.instance.SaveUserImmediately();
 	}
 }

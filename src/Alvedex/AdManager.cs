@@ -116,9 +116,10 @@ namespace Alvedex
         }
         else if (MonoBehaviourSingleton<UserManager>.instance.GetCounter(STACKABLE_ADS_PERIOD_COUNT_KEY) != 0)
         {
-          // The period has expired, so the stale count is cleared. Otherwise the next first ad
-          // would not stamp a new start time and would inherit the old count.
-          MonoBehaviourSingleton<UserManager>.instance.SetCounter(STACKABLE_ADS_PERIOD_COUNT_KEY, 0);
+          // The period has expired, so Update's expiry clears the stale count on the first ready
+          // frame, after the offline pass has paid the boosted part of the time away. Otherwise
+          // the next first ad would not stamp a new start time and would inherit the old count.
+          m_awardBonusActive = true;
         }
 
         // restart the ad hoc ad bonus if necessary

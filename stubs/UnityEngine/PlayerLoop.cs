@@ -4,14 +4,22 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	/// <summary>Runs frames: moves the clock, starts new behaviours, updates the live ones.</summary>
+	/// <summary>
+	/// Runs frames: moves the clock, starts new behaviours, updates the live ones. While the application
+	/// is paused it is suspended, as a player is: time passes, but nothing runs.
+	/// </summary>
 	public static class PlayerLoop
 	{
 		internal static readonly List<Component> s_components = new List<Component>();
+		private static bool s_paused;
 
 		public static void RunFrame(float deltaTime)
 		{
 			Time.realtimeSinceStartup += deltaTime;
+			if (s_paused)
+			{
+				return;
+			}
 			foreach (MonoBehaviour behaviour in Live())
 			{
 				if (!behaviour.m_started && behaviour)
@@ -31,6 +39,7 @@ namespace UnityEngine
 
 		public static void SendApplicationPause(bool paused)
 		{
+			s_paused = paused;
 			foreach (MonoBehaviour behaviour in Live())
 			{
 				behaviour.SendMessage("OnApplicationPause", paused);

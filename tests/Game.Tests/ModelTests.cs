@@ -38,3 +38,20 @@ public class ModelTests
 		Assert.True(stat.all.IsZero && stat.allMax.IsZero);
 	}
 }
+
+public class FormatTests : Scene
+{
+	[Fact]
+	public void TimesAndNumbersAreWrittenShort()
+	{
+		Assert.Equal("2 hours 5 minutes", TimeUtil.FormatTime(7505, 2, false));
+		Assert.Equal("1 day 1 hour", TimeUtil.FormatTime(90000, 2, false));
+		Assert.Equal("1m 1s", TimeUtil.FormatTime(61, 3, true));
+		Assert.Equal("0s", TimeUtil.FormatTime(0, 2, true));
+		Assert.Equal("999", BigIntegerUtil.Abbreviate(999, 3, false));
+		Assert.Equal("12.3K", BigIntegerUtil.Abbreviate(12345, 3, false));
+		Assert.Equal("-1.99M", BigIntegerUtil.Abbreviate(-1999999, 3, false));
+		Assert.Equal("1Dc", BigIntegerUtil.Abbreviate(new BigInteger("1" + new string('0', 33)), 3, false));
+		Assert.Equal("1e36", BigIntegerUtil.Abbreviate(new BigInteger("1" + new string('0', 36)), 3, false));
+	}
+}

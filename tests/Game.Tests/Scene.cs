@@ -51,7 +51,7 @@ public abstract class Scene
 	/// <summary>Quits, as the player does, and starts the game again with its save.</summary>
 	protected static UserModel Restart()
 	{
-		SessionManager.instance.SaveUserImmediately();
+		PlayerLoop.SendApplicationQuit();
 		foreach (Component component in UnityEngine.Object.FindObjectsOfType<Component>())
 		{
 			UnityEngine.Object.Destroy(component.gameObject);
@@ -59,7 +59,7 @@ public abstract class Scene
 		return Boot();
 	}
 
-	protected static void Frames(int count, float deltaTime = 0.1f)
+	protected static void Frames(int count, float deltaTime = 0.25f)
 	{
 		for (int i = 0; i < count; i++)
 		{
