@@ -24,7 +24,7 @@ public static class BigIntegerUtil
 		int exponent = text.Length - 1;
 		bool scientific = exponent / 3 > SUFFIXES.Length || useGameSettings && UserGameSettingsManager.instance.scientificNotation;
 		int wholeDigits = scientific ? 1 : exponent % 3 + 1;
-		string fraction = text.Substring(wholeDigits, Math.Max(0, digits - wholeDigits)).TrimEnd('0');
+		string fraction = text.Substring(wholeDigits, Math.Min(text.Length - wholeDigits, Math.Max(0, digits - wholeDigits))).TrimEnd('0');
 		return sign + text.Substring(0, wholeDigits) + (fraction.Length > 0 ? "." + fraction : "") + (scientific ? "e" + exponent : SUFFIXES[exponent / 3 - 1]);
 	}
 }

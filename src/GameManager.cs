@@ -40,6 +40,7 @@ public class GameManager : MonoBehaviourSingleton<GameManager>
 		yield return upgrades.StartCoroutine(upgrades.Initialize());
 		yield return ads.StartCoroutine(ads.Initialize());
 		yield return idle.StartCoroutine(idle.Initialize());
+		// Made here, so that it announces affordable upgrades from the first ready frame on.
 		UpgradeNotificationProcess process = UpgradeNotificationProcess.instance;
 		s_readyManager = this;
 	}
