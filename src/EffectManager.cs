@@ -12,13 +12,12 @@ public class EffectManager : MonoBehaviourSingleton<EffectManager>
 	public BaseEffect ApplyEffect(string effectType, Dictionary<string, object> effectOptions, string source, int duration)
 	{
 		string statName = effectOptions.ContainsKey("stat") ? (string)effectOptions["stat"] : null;
-		long percentFactor = GameplayStat.GetMultiplierFactorForPercent();
 		GameplayStatModifier modifier = null;
 		bool isMultiplier = true;
 		switch (effectType)
 		{
 			case "Income":
-				modifier = new GameplayStatModifier(source, new BigInteger((long)(Convert.ToSingle(effectOptions["percent"]) * percentFactor)));
+				modifier = new GameplayStatModifier(source, new BigInteger((long)(Convert.ToSingle(effectOptions["percent"]) * GameplayStat.GetMultiplierFactorForPercent())));
 				break;
 
 			case "BonusByCandidateLevel":
@@ -39,8 +38,7 @@ public class EffectManager : MonoBehaviourSingleton<EffectManager>
 				string lobby = lobbies[UnityEngine.Random.Range(0, lobbies.Count)];
 				PlayerPrefs.SetString("AdSuperLobbyBonusEffectLobby", lobby);
 				statName = StatUtil.GetInvestmentBonusStatName(lobby);
-				modifier = new GameplayStatModifier(source, new BigInteger((long)(Convert.ToSingle(effectOptions["percent"]) * percentFactor)));
-				break;
+				goto case "Income";
 		}
 		GameplayStat stat = statName != null ? GameplayStatManager.instance.GetGameplayStat(statName) : null;
 		if (modifier == null || stat == null)
