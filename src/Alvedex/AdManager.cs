@@ -38,7 +38,8 @@ namespace Alvedex
 
     private Queue<Dictionary<string, object>> m_OfferCreditQueue = new Queue<Dictionary<string, object>>();
 
-    private ShopItemConfig m_offerWallShopConfig;
+    // Credits polled before the player opens the offerwall this session are granted through it.
+    private ShopItemConfig m_offerWallShopConfig = new ShopItemConfig() { purchaseType = ShopItemPurchaseType.OfferWall };
 
     public bool initialized { get; private set; }
 
@@ -958,7 +959,7 @@ namespace Alvedex
     public void DisplayOfferWall(ShopItemConfig config)
     {
       // Only offerwall-type shop items are kept as the target for crediting. Without one, credits
-      // that arrive are not granted.
+      // that arrive are granted through the last one kept, or through the default one.
       if (config != null && config.purchaseType == ShopItemPurchaseType.OfferWall)
       {
         m_offerWallShopConfig = config;

@@ -117,6 +117,11 @@ public class AdTests : Scene
 		UserModel user = Boot();
 		AdManager ads = AdManager.instance;
 		Frames(1);
+		Supersonic.Agent.AddOfferwallCredits(3);
+		Frames(1, 61);
+		Frames(1);
+		Assert.Equal("You earned 3 gold bars from the offerwall!", TopDialog().options.messageText);
+		TopDialog().OnAcceptButtonClicked();
 		ads.DisplayOfferWall(new ShopItemConfig { purchaseType = ShopItemPurchaseType.OfferWall });
 		Frames(1);
 		Assert.Equal(Text("AlertMessage_OfferWallCreditDelay"), TopDialog().options.messageText);
@@ -125,9 +130,9 @@ public class AdTests : Scene
 		Frames(1, 61);
 		Frames(1);
 		Assert.Equal("You earned 7 gold bars from the offerwall!", TopDialog().options.messageText);
-		Assert.False(user.resources["Premium"] > 0);
+		Assert.Equal(new BigInteger(3), user.resources["Premium"]);
 		TopDialog().OnAcceptButtonClicked();
-		Assert.Equal(new BigInteger(7), user.resources["Premium"]);
+		Assert.Equal(new BigInteger(10), user.resources["Premium"]);
 		Supersonic.Agent.initOfferwall("", "player");
 		for (int i = 0; i < 3; i++)
 		{
