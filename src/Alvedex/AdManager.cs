@@ -151,7 +151,7 @@ namespace Alvedex
 
 
     /// <summary>
-    /// Removes stackable effects and re-runs Initialize. Ad hoc effects are not removed here.
+    /// Removes stackable and ad hoc effects and re-runs Initialize, which applies the active ones again.
     /// </summary>
     public IEnumerator Reset()
     {
@@ -168,6 +168,7 @@ namespace Alvedex
         }
         this.appliedEffects.Clear();
       }
+      RemoveAdHocAdBonuses();
       // Initialize only proceeds because initialized was cleared above. Otherwise it would log a
       // warning and do nothing.
       yield return StartCoroutine(Initialize());
