@@ -36,7 +36,7 @@ namespace Alvedex
     // reference to last played ad type
     private AdType m_type = AdType.None;
 
-    private Queue<Dictionary<string, object>> m_OfferCreditQueue = new Queue<Dictionary<string, object>>();
+    private Queue<Dictionary<string, object>> m_offerCreditQueue = new Queue<Dictionary<string, object>>();
 
     // Credits polled before the player opens the offerwall this session are granted through it.
     private ShopItemConfig m_offerWallShopConfig = new ShopItemConfig() { purchaseType = ShopItemPurchaseType.OfferWall };
@@ -217,9 +217,9 @@ namespace Alvedex
         }
 
         // parse and process the credits that came back from the offerwall
-        if (!m_offerwallDisabled && !m_offerInProgress && m_OfferCreditQueue.Count > 0)
+        if (!m_offerwallDisabled && !m_offerInProgress && m_offerCreditQueue.Count > 0)
         {
-          ProcessOfferwallCredit(m_OfferCreditQueue.Dequeue());
+          ProcessOfferwallCredit(m_offerCreditQueue.Dequeue());
         }
       }
     }
@@ -447,7 +447,7 @@ namespace Alvedex
     void OfferwallAdCreditedEvent(Dictionary<string, object> dict)
     {
       // we received ad credits store them in the queue for later processing (Grant them to the player like an item)
-      m_OfferCreditQueue.Enqueue(dict);
+      m_offerCreditQueue.Enqueue(dict);
     }
 
     void GetOfferwallCreditsFailEvent(SupersonicError error)
@@ -469,7 +469,7 @@ namespace Alvedex
     void OfferwallClosedEvent()
     {
       // if the player backed right out inform them that it could take a little more time to get the credits
-      if (m_offerInProgress && m_OfferCreditQueue.Count == 0)
+      if (m_offerInProgress && m_offerCreditQueue.Count == 0)
       {
         string alertText = MonoBehaviourSingleton<LocalizationManager>.instance.GetText("AlertMessage_OfferWallCreditDelay");
         DialogHelper.DisplayFancyAlert(UncleSamState.Neutral_Idle, alertText);
@@ -490,11 +490,11 @@ namespace Alvedex
       AdHocBonusConfig bonusConfig = null;
       // Returns the first config whose name matches, or null if none does. Config entries must
       // have non-null names.
-      foreach (AdHocBonusConfig condidateConfig in config.adHocAdBonuses)
+      foreach (AdHocBonusConfig candidateConfig in config.adHocAdBonuses)
       {
-        if (condidateConfig.name.Equals(bonusName))
+        if (candidateConfig.name.Equals(bonusName))
         {
-          bonusConfig = condidateConfig;
+          bonusConfig = candidateConfig;
           break;
         }
       }
@@ -686,10 +686,9 @@ namespace Alvedex
 
     public int GetAdBonusPeriodEndTime()
     {
-      int lastViewedRewardAd = GetLastBonusPeriodStartTime();
       // This is an absolute time: period start plus the maximum number of stackable ads times the
       // cooldown.
-      return lastViewedRewardAd + GetConfig().maxStackableAds * GetRewardVideoCooldown();
+      return GetLastBonusPeriodStartTime() + GetConfig().maxStackableAds * GetRewardVideoCooldown();
     }
 
     public void RemoveEffects()
@@ -758,16 +757,16 @@ namespace Alvedex
     #region Ad Hoc Ads
     public bool CanDisplayAdHocAds()
     {
-      bool can_display = false;
+      bool canDisplay = false;
 
       AdsConfig config = GetConfig();
 
       if (MonoBehaviourSingleton<CandidateManager>.instance.GetCandidateLevel() >= config.adHocMinimumLevel)
       {
-        can_display = true;
+        canDisplay = true;
       }
 
-      return can_display;
+      return canDisplay;
     }
 
     public void PresentAdHocAd()
