@@ -64,14 +64,14 @@ namespace Alvedex
 				powString = originalString + powString;
 
 				BigInteger valueMultiplier = negativeMultiplier * new BigInteger(powString);
-				BigInteger divisor = (BigInteger)100;
+				BigInteger divisor = 100;
 				for (BigInteger i = new BigInteger(); i < (exponent - 1); i++)
 				{
-					valueMultiplier *= negativeMultiplier * (new BigInteger(powString));
-					divisor *= (BigInteger)100;
+					valueMultiplier *= negativeMultiplier * new BigInteger(powString);
+					divisor *= 100;
 				}
 
-				return valueMultiplier / (divisor);
+				return valueMultiplier / divisor;
 			}
 
 			// Thrown when the invariant-culture text has more than one dot.
